@@ -1,0 +1,11 @@
+namespace MindFusion.Diagramming.Compact
+{
+	/// <summary>
+	/// Internal enum with no explicit values, so Horizontal is the default value.
+	/// </summary>
+	enum ScaleOrientation
+	{
+		Horizontal,
+		Vertical,
+	}
+}
