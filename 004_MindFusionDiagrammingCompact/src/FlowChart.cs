@@ -9,7 +9,7 @@ namespace MindFusion.Diagramming.Compact
 	/// <summary>
 	/// Displays interactive flowchart diagrams.
 	/// </summary>
-	public class FlowChart : Control
+	public partial class FlowChart : Control
 	{	
 		/// <summary>
 		/// Holds the components owned by this control. It stays null until InitializeComponent
@@ -778,7 +778,11 @@ namespace MindFusion.Diagramming.Compact
 		[Category("Document")]
 		public event EventHandler DocExtentsChanged;
 	
-	
+
+		protected override void OnPaintBackground(PaintEventArgs pevent)
+		{
+		}
+
 		protected override void OnPaint(PaintEventArgs pe)
 		{	
 		
