@@ -505,9 +505,11 @@ namespace MindFusion.Diagramming.Compact
 			}
 		}
 
+		internal Group subordinateGroup;
+
 		public Group SubordinateGroup
 		{
-			get;
+			get { return subordinateGroup; }
 		}
 
 		public bool IgnoreLayout
@@ -577,26 +579,36 @@ namespace MindFusion.Diagramming.Compact
 		}
 	}
 
-	public class Group
+	public partial class Group
 	{
+		private Item mainItem;
+		private object tag;
+		private bool visible = true;
+
 		public Item MainItem
 		{
+			get { return mainItem; }
 			set
 			{
+				mainItem = value;
 			}
 		}
 
 		public object Tag
 		{
+			get { return tag; }
 			set
 			{
+				tag = value;
 			}
 		}
 
 		public bool Visible
 		{
+			get { return visible; }
 			set
 			{
+				visible = value;
 			}
 		}
 
@@ -725,9 +737,18 @@ namespace MindFusion.Diagramming.Compact
 			}
 		}
 
+		internal Group masterGroup;
+
 		public Group MasterGroup
 		{
-			get;
+			get { return masterGroup; }
+		}
+
+		/// <summary>
+		/// Flips Expanded as a click on the expand button does.
+		/// </summary>
+		internal void toggleExpand()
+		{
 		}
 
 		public void Move(int x, int y)
