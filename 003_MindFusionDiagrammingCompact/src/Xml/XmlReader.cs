@@ -48,6 +48,6 @@ namespace MindFusion.Diagramming.Compact.Xml
 		/// <summary>
 		/// Set-only; handlers supply the text form of a custom tag.
 		/// </summary>
-		public string Representation {set {}}
+		public string Representation {get; set;}
 	}
 }
