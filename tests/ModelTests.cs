@@ -40,8 +40,10 @@ public class ModelTests
 		t1[1, 2].Text = "name";
 		Arrow link = fc.createArrow(t1, t2, 2, 1);
 		Arrow other = fc.createArrow(t2, t1, 3, 0);
+		int linkY = link.ControlPoints.First.Y;
 
 		t1.InsertRow(0);
+		Assert.Equal(linkY + t1.RowHeight, link.ControlPoints.First.Y);
 		Assert.Equal(5, t1.Rows.Count);
 		Assert.Equal("name", t1[1, 3].Text);
 		Assert.Equal(3, link.OrgnIndex);

@@ -250,16 +250,22 @@ namespace MindFusion.Diagramming.Compact
 		}
 
 		/// <summary>
-		/// Moves the row index of every arrow linked at or below index by delta.
+		/// Moves the row index of every arrow linked at or below index by delta, and lays it out there.
 		/// </summary>
 		private void shiftLinks(int index, int delta)
 		{
 			foreach (Arrow a in OutgoingArrows)
 				if (a.OrgnIndex >= index)
+				{
 					a.OrgnIndex += delta;
+					a.route();
+				}
 			foreach (Arrow a in IncomingArrows)
 				if (a.DestIndex >= index)
+				{
 					a.DestIndex += delta;
+					a.route();
+				}
 		}
 
 		/// <summary>
@@ -289,7 +295,7 @@ namespace MindFusion.Diagramming.Compact
 		{
 			int y = BoundingRect.Y + captionHeight;
 			for (int i = topRow; i < row && i < rows.Count; i++)
-				if (((Row)rows[i]).Height > 0)
+				if (((Row)rows[i]).Height > 0 && rowShown(i))
 					y += ((Row)rows[i]).Height;
 			return y;
 		}
