@@ -25,6 +25,7 @@ namespace MindFusion.Diagramming.Compact
 		public FlowChart()
 		{
 			InitializeComponent();
+			DoubleBuffered = true;
 			bezierQuality = 10;
 			autoScroll = true;
 			behavior = BehaviorType.FlowChart;
@@ -197,7 +198,10 @@ namespace MindFusion.Diagramming.Compact
 			get { return docExtents; }
 			set
 			{
+				if (docExtents == value)
+					return;
 				docExtents = value;
+				viewChanged(DocExtentsChanged);
 			}
 		}
 
@@ -395,6 +399,8 @@ namespace MindFusion.Diagramming.Compact
 		/// </summary>
 		internal void repaint()
 		{
+			if (subordinateGroup != null)
+				subordinateGroup.update();
 			if (flowChart != null)
 				flowChart.Invalidate();
 		}
@@ -579,49 +585,6 @@ namespace MindFusion.Diagramming.Compact
 		}
 	}
 
-	public partial class Group
-	{
-		private Item mainItem;
-		private object tag;
-		private bool visible = true;
-
-		public Item MainItem
-		{
-			get { return mainItem; }
-			set
-			{
-				mainItem = value;
-			}
-		}
-
-		public object Tag
-		{
-			get { return tag; }
-			set
-			{
-				tag = value;
-			}
-		}
-
-		public bool Visible
-		{
-			get { return visible; }
-			set
-			{
-				visible = value;
-			}
-		}
-
-		public ItemCollection AttachedItems
-		{
-			get;
-		}
-
-		public void Destroy()
-		{
-		}
-	}
-
 	/// <summary>
 	/// Every concrete node must implement onRectUpdate. BoundingRect is virtual so that Box can
 	/// replace it, and assignments through a Node reference reach that override.
@@ -704,7 +667,10 @@ namespace MindFusion.Diagramming.Compact
 			get { return expanded; }
 			set
 			{
+				if (expanded == value)
+					return;
 				expanded = value;
+				showBranch(value, new Hashtable());
 				repaint();
 			}
 		}
@@ -749,6 +715,8 @@ namespace MindFusion.Diagramming.Compact
 		/// </summary>
 		internal void toggleExpand()
 		{
+			Expanded = !expanded;
+			flowChart.raiseExpanded(this);
 		}
 
 		public void Move(int x, int y)
@@ -1009,18 +977,24 @@ namespace MindFusion.Diagramming.Compact
 
 		public void AttachTo(Arrow arrow, AttachToArrow attachTo, int x)
 		{
+			attach(arrow, 1, new int[] { (int)attachTo, x });
 		}
 
 		public void AttachTo(Node node, AttachToNode attachTo)
 		{
+			attach(node, 0, new int[] { (int)attachTo });
 		}
 
 		public void AttachTo(Node node, int angle, int distance, int x, int y)
 		{
+			attach(node, 2, new int[] { angle, distance, x, y });
 		}
 
 		public void Detach()
 		{
+			if (masterGroup != null)
+				masterGroup.AttachedItems.Remove(this);
+			masterGroup = null;
 		}
 	}
 

@@ -99,7 +99,7 @@ namespace MindFusion.Diagramming.Compact
 			get { return bezierQuality; }
 			// Stored unchecked. With the default of 10, each curve is drawn as 10 straight
 			// segments.
-			set { bezierQuality = value; }
+			set { bezierQuality = value; Invalidate(); }
 		}
 
 		/// <summary>
@@ -113,7 +113,7 @@ namespace MindFusion.Diagramming.Compact
 		public Image BackgroundImage
 		{
 			get { return bkImage; }
-			set { bkImage = value;}
+			set { bkImage = value; Invalidate(); }
 		}
 
 		[Category("Behavior")]
@@ -133,7 +133,7 @@ namespace MindFusion.Diagramming.Compact
 		public bool AllowDeleteNodes
 		{
 			get {return allowDeleteNodes;}
-			set {allowDeleteNodes = value;}
+			set {allowDeleteNodes = value; Invalidate(); }
 		}
 
 		[Description("Enables automatic scrolling when the mouse is dragged outside the document boundaries.")]
@@ -173,7 +173,7 @@ namespace MindFusion.Diagramming.Compact
 		public bool ShowGrid
 		{
 			get { return showGrid; }
-			set { if (showGrid != value) showGrid = value; }
+			set { if (showGrid != value) showGrid = value; Invalidate(); }
 		}
 
 		[Category("Grid")]		
@@ -183,7 +183,7 @@ namespace MindFusion.Diagramming.Compact
 		public Color GridColor
 		{
 			get { return gridColor; }
-			set { gridColor = value; }
+			set { gridColor = value; Invalidate(); }
 		}		
 
 		[Category("Grid")]		
@@ -194,7 +194,7 @@ namespace MindFusion.Diagramming.Compact
 		{
 			get { return gridSize; }
 			// The distance is stored unchecked, so zero or negative values are kept as given.
-			set { gridSize = value; }
+			set { gridSize = value; Invalidate(); }
 		}
 		
 		[Category("Behavior")]		
@@ -224,7 +224,7 @@ namespace MindFusion.Diagramming.Compact
 		public Color ShadowColor
 		{
 			get { return shadowColor; }
-			set { shadowColor = value; }
+			set { shadowColor = value; Invalidate(); }
 		}
 
 		/// <summary>
@@ -525,7 +525,7 @@ namespace MindFusion.Diagramming.Compact
 		public ShadowsStyle ShadowsStyle
 		{
 			get { return shadowsStyle; }
-			set { shadowsStyle = value; }
+			set { shadowsStyle = value; Invalidate(); }
 		}
 
 		/// <summary>
@@ -599,7 +599,7 @@ namespace MindFusion.Diagramming.Compact
 		public HandlesStyle NodeHandlesStyle
 		{
 			get { return nodeSelStyle; }
-			set { nodeSelStyle = value;	}
+			set { nodeSelStyle = value; Invalidate(); }
 		}
 
 		[Category("Behavior")]		
@@ -629,7 +629,7 @@ namespace MindFusion.Diagramming.Compact
 		public int SelHandleSize
 		{
 			get { return selHandleSize; }
-			set { selHandleSize = value;	}
+			set { selHandleSize = value; Invalidate(); }
 		}		
 
 		[Category("Appearance")]		
@@ -649,7 +649,7 @@ namespace MindFusion.Diagramming.Compact
 		public ExpandButtonPosition ExpandButtonPosition
 		{
 			get { return expandBtnPos; }
-			set { expandBtnPos = value;}
+			set { expandBtnPos = value; Invalidate(); }
 		}		
 
 		[Category("Behavior")]		
@@ -669,7 +669,7 @@ namespace MindFusion.Diagramming.Compact
 		public int ScrollX
 		{
 			get { return scrollX; }
-			set { scrollX = value; }
+			set { if (scrollX == value) return; scrollX = value; viewChanged(ScrollChanged); }
 		}
 
 		[Category("Viewport")]		
@@ -679,7 +679,7 @@ namespace MindFusion.Diagramming.Compact
 		public int ScrollY
 		{
 			get { return scrollY; }
-			set { scrollY = value; }
+			set { if (scrollY == value) return; scrollY = value; viewChanged(ScrollChanged); }
 		}
 
 		[Category("Viewport")]		
@@ -693,7 +693,7 @@ namespace MindFusion.Diagramming.Compact
 			// Setting 5 or -50 stores 10, while 400 is stored unchanged because there is no upper
 			// limit. The clamp lives only in this setter, so assigning the field directly skips
 			// it.
-			set { zoom = Math.Max(value, 10); }
+			set { value = Math.Max(value, 10); if (zoom == value) return; zoom = value; viewChanged(ZoomChanged); }
 		}
 
 		[Category("Viewport")]		
@@ -703,7 +703,7 @@ namespace MindFusion.Diagramming.Compact
 		public bool ShowScrollbars
 		{
 			get { return showScrollbars; }
-			set { showScrollbars = value; }
+			set { showScrollbars = value; viewChanged(null); }
 		}
 
 		/// <summary>
@@ -717,7 +717,7 @@ namespace MindFusion.Diagramming.Compact
 		public override Color BackColor
 		{
 			get { return base.BackColor; }
-			set {base.BackColor = value; }
+			set {base.BackColor = value; Invalidate(); }
 		}				
 	
 		protected override void Dispose( bool disposing ) {
@@ -781,7 +781,13 @@ namespace MindFusion.Diagramming.Compact
 
 		protected override void OnPaintBackground(PaintEventArgs pevent)
 		{
+			new GraphicsEx(pevent.Graphics).Clear(BackColor);
 		}
+
+		/// <summary>
+		/// Draws what the mouse is doing (rubber bands, drag previews) over the diagram.
+		/// </summary>
+		partial void paintInteraction(GraphicsEx g);
 
 		protected override void OnPaint(PaintEventArgs pe)
 		{	
@@ -797,6 +803,10 @@ namespace MindFusion.Diagramming.Compact
 					bkImage, ClientRectangle, 
 							 0, 0, bkImage.Width, bkImage.Height, GraphicsUnit.Pixel);
 			}
+			GraphicsEx g = new GraphicsEx(pe.Graphics, new Point(scrollX, scrollY), zoom);
+			paintDiagram(g);
+			paintInteraction(g);
+			g.Dispose();
 
 			// The font and brush are created on every paint and disposed right after the notice is
 			// drawn, so neither outlives a single paint pass.

@@ -96,6 +96,7 @@ namespace Workflow
 			this.fcx.BoxFrameColor = System.Drawing.Color.Black;
 			this.fcx.ContextMenu = this.cmProps;
 			this.fcx.DynamicArrows = false;
+			this.fcx.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.fcx.ExpandOnIncoming = false;
 			this.fcx.GridColor = System.Drawing.Color.Gray;
 			this.fcx.GridSize = 16;
