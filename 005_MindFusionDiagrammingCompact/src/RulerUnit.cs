@@ -14,5 +14,10 @@ namespace MindFusion.Diagramming.Compact
 		/// Instructs the ruler to measure coordinates in percents.
 		/// </summary>
 		Percent,
+
+		/// <summary>
+		/// Instructs the ruler to measure coordinates in inches, from the screen DPI.
+		/// </summary>
+		Inch,
 	}
 }

@@ -33,7 +33,7 @@ namespace Ruler {
 			this.ruler1.Font = new System.Drawing.Font("Tahoma", 7F, FontStyle.Regular);
 			this.ruler1.Size = new System.Drawing.Size(236, 266);
 			this.ruler1.Text = "ruler1";
-			this.ruler1.Unit = RulerUnit.INCH;
+			this.ruler1.Unit = RulerUnit.Inch;
 
 			this.fc.Font = new System.Drawing.Font("Tahoma", 7F, FontStyle.Regular);
 			this.fc.Location = new System.Drawing.Point(18, 18);
