@@ -813,6 +813,9 @@ namespace MindFusion.Diagramming.Compact
 			Font font = new Font ("Arial", 8, FontStyle.Bold);
 			Brush br = new SolidBrush (Color.Red);
 			Rectangle rc = base.ClientRectangle;
+			// The notice stays above the horizontal scrollbar, which would cover it.
+			if (hBar != null && hBar.Visible)
+				rc.Height -= hBar.Height;
 			// The notice is drawn after the picture so it stays on top of it. Its origin is 10
 			// pixels in from the left edge and 20 pixels above the bottom edge. In a 240 x 320
 			// client area at the origin, it starts at (10, 300).
