@@ -103,6 +103,8 @@ namespace MindFusion.Diagramming.Compact
 			if (autoScroll)
 			{
 				Size view = ClientSize;
+				if (hBar != null)
+					view -= new Size(vBar.Visible ? vBar.Width : 0, hBar.Visible ? hBar.Height : 0);
 				int dx = e.X < 0 ? -8 : e.X > view.Width ? 8 : 0, dy = e.Y < 0 ? -8 : e.Y > view.Height ? 8 : 0;
 				if (dx != 0)
 					ScrollX = clamp(scrollX + dx, docExtents.Left, docExtents.Right - view.Width * 100 / zoom);
