@@ -63,6 +63,12 @@ public class GroupTests
 		fc.DeleteItem(m);
 		Assert.Null(s.MasterGroup);
 		Assert.Empty(fc.Groups);
+		Box other = fc.CreateBox(100, 100, 10, 10), n = fc.CreateBox(0, 0, 10, 10);
+		n.AttachTo(s, AttachToNode.TopLeft);
+		n.MasterGroup.MainItem = other;
+		s.Move(0, 0);
+		other.Move(110, 100);
+		Assert.Equal(new Point(10, 0), at(n));
 	}
 
 	[Fact]

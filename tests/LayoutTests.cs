@@ -68,9 +68,11 @@ public class LayoutTests
 		fc.CreateArrow(b, d);
 		fc.CreateArrow(g, h);
 		fc.CreateArrow(h, g);
+		fc.CreateArrow(d, g).IgnoreLayout = true;
 		new LayeredLayout().Arrange(fc);
 		Assert.Equal(a.BoundingRect.Y, b.BoundingRect.Y);
 		Assert.Equal(80, Math.Abs(g.BoundingRect.Y - h.BoundingRect.Y));
+		Assert.Equal(10, Math.Min(g.BoundingRect.Y, h.BoundingRect.Y));
 		Assert.Equal(new[] { 90, 90 }, new[] { c.BoundingRect.Y, d.BoundingRect.Y });
 		Assert.Equal(b.BoundingRect.X < a.BoundingRect.X, c.BoundingRect.X < d.BoundingRect.X);
 		Assert.Equal(new Rectangle(500, 600, 40, 40), f.BoundingRect);

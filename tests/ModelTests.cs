@@ -40,6 +40,9 @@ public class ModelTests
 		t1[1, 2].Text = "name";
 		Arrow link = fc.createArrow(t1, t2, 2, 1);
 		Arrow other = fc.createArrow(t2, t1, 3, 0);
+		fc.createArrow(t1, t2, 2, 0);
+		Assert.Equal(new Item[] { t2 }, t1.Rows[2].RelatedOneToMany.Cast());
+		Assert.Equal(new Item[] { t1 }, t2.Rows[1].RelatedManyToOne.Cast());
 		int linkY = link.ControlPoints.First.Y;
 
 		t1.InsertRow(0);
@@ -53,6 +56,9 @@ public class ModelTests
 		t1.DeleteRow(3);
 		Assert.DoesNotContain(link, fc.Arrows.Cast());
 		Assert.Empty(t2.Rows[1].IncomingArrows);
+		Assert.Empty(t2.Rows[1].RelatedManyToOne);
+		t1.Columns[0].ColumnStyle = ColumnStyle.AutoWidth;
+		Assert.Equal(60 - t1.Columns[1].Width, t1.Columns[0].Width);
 		Assert.Equal(1, other.DestIndex);
 		t1.DeleteRow(1);
 		Assert.DoesNotContain(other, fc.Arrows.Cast());

@@ -173,6 +173,10 @@ public class MouseTests
 		arrow.AllowMoveEnd = false;
 		drag(fc, 120, 50, 120, 10);
 		Assert.Equal(1, arrow.DestAnchor);
+		arrow.Style = ArrowStyle.Bezier;
+		Point inner = arrow.ControlPoints[1];
+		drag(fc, inner.X, inner.Y, inner.X, inner.Y);
+		Assert.Equal(4, arrow.ControlPoints.Count);
 	}
 
 	[Fact]
@@ -180,9 +184,14 @@ public class MouseTests
 	{
 		FlowChart fc = chart();
 		fc.AllowDeleteNodes = true;
+		fc.SnapToGrid = false;
 		Box box = fc.CreateBox(20, 20, 40, 40);
 		Item deleted = null;
 		fc.ItemDeleted += delegate(object s, DiagramEventArgs e) { deleted = e.Item; };
+		box.allowDelete = false;
+		drag(fc, 60, 20, 60, 20);
+		Assert.Null(deleted);
+		box.allowDelete = true;
 		drag(fc, 60, 20, 60, 20);
 		Assert.Same(box, deleted);
 		Table t = fc.CreateTable(100, 100, 60, 62);

@@ -36,7 +36,7 @@ public class XmlTests
 		a.AnchorPattern = pattern;
 		b.FillColor = Color.FromArgb(100, 1, 2, 3);
 		b.Locked = true;
-		b.ZIndex = 7;
+		b.ZIndex = 20;
 		b.TextFormat.Alignment = TextAlignment.Far;
 		b.Picture = new Bitmap(4, 4);
 		Table t1 = fc.CreateTable(10, 150, 80, 100), t2 = fc.CreateTable(150, 150, 80, 100);
@@ -70,7 +70,7 @@ public class XmlTests
 		Assert.Same(pattern, la.AnchorPattern);
 		Assert.Equal(b.BoundingRect, lb.BoundingRect);
 		Assert.Equal(Color.FromArgb(100, 1, 2, 3).ToArgb(), lb.FillColor.ToArgb());
-		Assert.True(lb.Locked && lb.ZIndex == 7 && lb.TextFormat.Alignment == TextAlignment.Far && lb.Picture.Width == 4);
+		Assert.True(lb.Locked && lb.ZIndex == 20 && lb.TextFormat.Alignment == TextAlignment.Far && lb.Picture.Width == 4);
 		Arrow lab = (Arrow)loaded.Arrows[0];
 		Assert.True(lab.Origin == la && lab.Destination == lb && lab.Style == ArrowStyle.Bezier);
 		Assert.Equal(ab.ControlPoints.ToArray(), lab.ControlPoints.ToArray());
@@ -81,6 +81,7 @@ public class XmlTests
 		Assert.Equal("field", lt1[1, 2].Text);
 		Assert.True(lt1.Rows[1].Header && link.Destination == loaded.Tables[1] && link.DestIndex == 1);
 		Assert.Same(link, lt1.Rows[2].OutgoingArrows[0]);
+		Assert.True(loaded.CreateBox(0, 0, 5, 5).ZIndex > 20);
 	}
 
 	[Fact]
@@ -97,6 +98,8 @@ public class XmlTests
 		stream.Position = 0;
 		new XmlReader(fc).Read(stream);
 		Assert.Null(((Box)fc.Boxes[0]).Picture);
+		new XmlReader(fc).Read(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<Diagram><Box Shape=\"NoSuchShape\"/></Diagram>")));
+		Assert.Equal("Rectangle", ((Box)fc.Boxes[0]).Shape.ShapeId);
 	}
 
 	static DBRel.MainForm openDBRel(out FlowChart chart)
@@ -143,5 +146,31 @@ public class XmlTests
 		System.Windows.Forms.ComboBox combo = (System.Windows.Forms.ComboBox)field(form, "_combo");
 		combo.SelectedIndex = 4;
 		Assert.Equal("Blob", order[0, 2].Text);
+	}
+
+	[Fact]
+	public void DBRelRowLinksFollowTheirRowsAndReflexiveLinksMoveWhole()
+	{
+		FlowChart chart;
+		DBRel.MainForm form = openDBRel(out chart);
+		Table customer = (Table)chart.Tables[0], order = (Table)chart.Tables[1];
+		Arrow into = (Arrow)order.IncomingArrows[0], from = (Arrow)order.OutgoingArrows[0];
+		field(form, "_itemClicked", order);
+		field(form, "_rowClicked", -1);
+		call(form, "_menuInsertRow_Click");
+		order.TopRow = 1;
+		Assert.Equal(order.rowTop(2) + 10, into.ControlPoints.Last.Y);
+		Assert.Equal(order.rowTop(1) + 10, from.ControlPoints.First.Y);
+		order.Rows[1].Header = true;
+		order.Rows[1].Expanded = false;
+		Assert.Equal(order.BoundingRect.Y + order.CaptionHeight / 2, into.ControlPoints.Last.Y);
+
+		Arrow loop = chart.createArrow(customer, customer, 0, 2);
+		Rectangle r = customer.BoundingRect;
+		Assert.Equal(new Point(r.Right, customer.rowTop(0) + 10), loop.ControlPoints.First);
+		Assert.Equal(new Point(r.Right, customer.rowTop(2) + 10), loop.ControlPoints.Last);
+		Point[] before = loop.ControlPoints.ToArray();
+		customer.Move(r.X + 30, r.Y + 40);
+		Assert.Equal(Array.ConvertAll(before, p => p + new Size(30, 40)), loop.ControlPoints.ToArray());
 	}
 }

@@ -365,7 +365,7 @@ namespace MindFusion.Diagramming.Compact
 					g.DrawRectangle(p, Rectangle.Inflate(r, 2, 2));
 				foreach (Rectangle h in n.handleRects())
 					g.FillRectangle(b, h);
-				if (flowChart.AllowDeleteNodes)
+				if (flowChart.AllowDeleteNodes && n.allowDelete)
 				{
 					Rectangle d = n.deleteButtonRect();
 					g.FillRectangle(new SolidBrush(Color.White), d);

@@ -163,7 +163,8 @@ namespace MindFusion.Diagramming.Compact
 			{
 				PointCollection pts = dragArrow.ControlPoints;
 				int i = dragIndex;
-				if (allowSplitArrows && i > 0 && i < pts.Count - 1 &&
+				if (allowSplitArrows && (dragArrow.Style == ArrowStyle.Polyline || dragArrow.Style == ArrowStyle.Fixed) &&
+					i > 0 && i < pts.Count - 1 &&
 					Utilities.distToSegment(pts[i], pts[i - 1], pts[i + 1]) <= 3)
 					pts.RemoveAt(i);
 				dragArrow.UpdateFromPoints();
@@ -221,7 +222,7 @@ namespace MindFusion.Diagramming.Compact
 				Node n = item as Node;
 				if (n == null || n.Locked || !n.Visible)
 					continue;
-				if (allowDeleteNodes && n.Selected && n.deleteButtonRect().Contains(p))
+				if (allowDeleteNodes && n.allowDelete && n.Selected && n.deleteButtonRect().Contains(p))
 				{
 					DeleteItem(n);
 					dirty = true;
@@ -323,8 +324,8 @@ namespace MindFusion.Diagramming.Compact
 		}
 
 		/// <summary>
-		/// The row a link at p takes by the table's LinkStyle: -1 for the whole table, -2 when the
-		/// style wants a row and p is on none.
+		/// The shown row a link at p takes by the table's LinkStyle: -1 for the whole table, -2 when
+		/// the style wants a row and p is on none.
 		/// </summary>
 		private static int linkRow(Node node, Point p)
 		{
@@ -332,7 +333,7 @@ namespace MindFusion.Diagramming.Compact
 			if (t == null || t.LinkStyle == TableLinkStyle.Table)
 				return -1;
 			for (int i = t.TopRow; i < t.Rows.Count; i++)
-				if (p.Y >= t.rowTop(i) && p.Y < t.rowTop(i) + t.Rows[i].Height)
+				if (t.rowShown(i) && p.Y >= t.rowTop(i) && p.Y < t.rowTop(i) + t.Rows[i].Height)
 					return i;
 			return t.LinkStyle == TableLinkStyle.Rows ? -2 : -1;
 		}

@@ -57,7 +57,7 @@ namespace MindFusion.Diagramming.Compact
 		}
 
 		/// <summary>
-		/// Level is passed along with the points; its meaning is not defined here.
+		/// Level is the number of straight steps each curve is drawn in.
 		/// </summary>
 		public void DrawBezier(Pen pen, PointCollection points, int level)
 		{

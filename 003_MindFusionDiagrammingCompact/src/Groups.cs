@@ -20,7 +20,13 @@ namespace MindFusion.Diagramming.Compact
 			get { return mainItem; }
 			set
 			{
+				if (mainItem != null)
+					mainItem.subordinateGroup = null;
 				mainItem = value;
+				if (value != null)
+					value.subordinateGroup = this;
+				foreach (Node node in AttachedItems)
+					node.attachRef = node.refPoint();
 			}
 		}
 
@@ -75,7 +81,7 @@ namespace MindFusion.Diagramming.Compact
 		/// <summary>
 		/// The master's point that the node follows, as it stood when the node last moved with it.
 		/// </summary>
-		private Point attachRef;
+		internal Point attachRef;
 
 		/// <summary>
 		/// Makes the node a subordinate of master's group (made on first use); the angle and
@@ -106,7 +112,7 @@ namespace MindFusion.Diagramming.Compact
 		/// The master's point named by the attach form: a corner, a control point or segment
 		/// middle, or a point in percent of its rectangle.
 		/// </summary>
-		private Point refPoint()
+		internal Point refPoint()
 		{
 			int[] a = attachArgs;
 			Arrow arrow = masterGroup.MainItem as Arrow;

@@ -85,7 +85,7 @@ namespace MindFusion.Diagramming.Compact
 		private ShapeTemplate defaultShape;
 		private int shapeOrientation;
 		private Rectangle docExtents;
-		private int nextZIndex;
+		internal int nextZIndex;
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden),
 		Browsable(false)]
@@ -231,10 +231,10 @@ namespace MindFusion.Diagramming.Compact
 			destination.IncomingArrows.Add(arrow);
 			Table t = origin as Table;
 			if (t != null && orgnIndex >= 0)
-				t.Rows[orgnIndex].OutgoingArrows.Add(arrow);
+				t.Rows[orgnIndex].relate(arrow, true, true);
 			t = destination as Table;
 			if (t != null && destIndex >= 0)
-				t.Rows[destIndex].IncomingArrows.Add(arrow);
+				t.Rows[destIndex].relate(arrow, false, true);
 			add(arrow, Arrows);
 			return arrow;
 		}
@@ -603,7 +603,7 @@ namespace MindFusion.Diagramming.Compact
 		private HandlesStyle handlesStyle;
 		private Handles enabledHandles = Handles.All;
 		private AnchorPattern anchorPattern;
-		private bool allowDelete = true;
+		internal bool allowDelete = true;
 
 		protected abstract void onRectUpdate();
 		public virtual System.Drawing.Rectangle BoundingRect
@@ -615,9 +615,13 @@ namespace MindFusion.Diagramming.Compact
 				rect = value;
 				onRectUpdate();
 				foreach (Arrow a in OutgoingArrows)
-					AV_UpdateOutgoing(a);
+					if (a.IsReflexive)
+						a.route();
+					else
+						AV_UpdateOutgoing(a);
 				foreach (Arrow a in IncomingArrows)
-					AV_UpdateIncoming(a);
+					if (!a.IsReflexive)
+						AV_UpdateIncoming(a);
 				repaint();
 			}
 		}
@@ -861,8 +865,9 @@ namespace MindFusion.Diagramming.Compact
 
 		/// <summary>
 		/// Moves the arrow's end on this node: to its anchor point (picked again when SnapToAnchor
-		/// is Boundary), else onto the outline when dynamic, else keeping its place relative to
-		/// the node; then the arrow lays out its inner points.
+		/// is Boundary), else onto the outline when dynamic (or onto its row when a table is
+		/// resized), else keeping its place relative to the node; then the arrow lays out its
+		/// inner points.
 		/// </summary>
 		private void updateEnd(Arrow arrow, bool outgoing, bool dynamic)
 		{
@@ -887,7 +892,7 @@ namespace MindFusion.Diagramming.Compact
 			Point p;
 			if (pattern != null && anchor >= 0)
 				p = anchorPos(pattern.Points[anchor]);
-			else if (dynamic)
+			else if (dynamic || row >= 0 && rect.Size != prevRect.Size)
 				p = endPoint(row, arrow.otherEnd(outgoing));
 			else if (prevRect.Width == 0 || prevRect.Height == 0)
 				p = pts[index];
@@ -1396,7 +1401,8 @@ namespace MindFusion.Diagramming.Compact
 		}
 
 		/// <summary>
-		/// Lays the arrow out anew: both ends on their nodes, then the inner points.
+		/// Lays the arrow out anew: both ends on their nodes, then the inner points. A reflexive
+		/// arrow is a loop beside its node's top-right corner, or between its two rows of a table.
 		/// </summary>
 		internal void route()
 		{
@@ -1405,9 +1411,22 @@ namespace MindFusion.Diagramming.Compact
 				Rectangle r = Origin.BoundingRect;
 				Point s = new Point(r.Right - r.Width / 4, r.Top);
 				Point e = new Point(r.Right, r.Top + r.Height / 4);
+				bool rows = orgnIndex >= 0 && destIndex >= 0;
+				if (rows)
+				{
+					s = Origin.endPoint(orgnIndex, new Point(r.Right, r.Y));
+					e = Origin.endPoint(destIndex, new Point(r.Right, r.Y));
+				}
 				ControlPoints.Clear();
 				ControlPoints.Add(s);
-				if (style == ArrowStyle.Bezier)
+				if (rows)
+				{
+					// a loop out of the right side between the two rows
+					int d = style == ArrowStyle.Bezier ? 30 : 20;
+					ControlPoints.Add(new Point(r.Right + d, s.Y));
+					ControlPoints.Add(new Point(r.Right + d, e.Y));
+				}
+				else if (style == ArrowStyle.Bezier)
 				{
 					ControlPoints.Add(new Point(s.X, r.Top - 30));
 					ControlPoints.Add(new Point(r.Right + 30, e.Y));
@@ -1516,10 +1535,10 @@ namespace MindFusion.Diagramming.Compact
 			Destination.IncomingArrows.Remove(this);
 			Table t = Origin as Table;
 			if (t != null && orgnIndex >= 0 && orgnIndex < t.Rows.Count)
-				t.Rows[orgnIndex].OutgoingArrows.Remove(this);
+				t.Rows[orgnIndex].relate(this, true, false);
 			t = Destination as Table;
 			if (t != null && destIndex >= 0 && destIndex < t.Rows.Count)
-				t.Rows[destIndex].IncomingArrows.Remove(this);
+				t.Rows[destIndex].relate(this, false, false);
 		}
 	}
 

@@ -48,9 +48,9 @@ namespace MindFusion.Diagramming.Compact
 			}
 
 			public AnchorPattern AnchorPattern { get { return anchorPattern; } set { anchorPattern = value; } }
-			public int Height { get { return height; } set { height = value; table.repaint(); } }
-			public bool Header { get { return header; } set { header = value; table.repaint(); } }
-			public bool Expanded { get { return expanded; } set { expanded = value; table.repaint(); } }
+			public int Height { get { return height; } set { height = value; table.relink(); } }
+			public bool Header { get { return header; } set { header = value; table.relink(); } }
+			public bool Expanded { get { return expanded; } set { expanded = value; table.relink(); } }
 
 			/// <summary>
 			/// Arrow and relation collections are get-only; they are exposed for reading, not
@@ -60,6 +60,27 @@ namespace MindFusion.Diagramming.Compact
 			public ItemCollection OutgoingArrows {get;}
 			public ItemCollection RelatedOneToMany {get;}
 			public ItemCollection RelatedManyToOne {get;}
+
+			/// <summary>
+			/// Takes the arrow into or out of the row's arrow lists, then gathers the related tables
+			/// again: those the outgoing arrows lead to and those the incoming arrows come from.
+			/// </summary>
+			internal void relate(Arrow arrow, bool outgoing, bool add)
+			{
+				ItemCollection list = outgoing ? OutgoingArrows : IncomingArrows;
+				if (add)
+					list.Add(arrow);
+				else
+					list.Remove(arrow);
+				RelatedOneToMany.Clear();
+				RelatedManyToOne.Clear();
+				foreach (Arrow a in OutgoingArrows)
+					if (a.Destination is Table && !RelatedOneToMany.Contains(a.Destination))
+						RelatedOneToMany.Add(a.Destination);
+				foreach (Arrow a in IncomingArrows)
+					if (a.Origin is Table && !RelatedManyToOne.Contains(a.Origin))
+						RelatedManyToOne.Add(a.Origin);
+			}
 		}
 		
 		public class ColumnCollection
@@ -90,7 +111,26 @@ namespace MindFusion.Diagramming.Compact
 				width = table.ColumnWidth;
 			}
 
-			public int Width { get { return width; } set { width = value; table.repaint(); } }
+			/// <summary>
+			/// An AutoWidth column takes an even share of the table width that the fixed-width
+			/// columns leave.
+			/// </summary>
+			public int Width
+			{
+				get
+				{
+					if (columnStyle != ColumnStyle.AutoWidth)
+						return width;
+					int rest = table.BoundingRect.Width, count = 0;
+					foreach (Column c in table.columns)
+						if (c.columnStyle == ColumnStyle.AutoWidth)
+							count++;
+						else
+							rest -= c.width;
+					return Math.Max(0, rest / count);
+				}
+				set { width = value; table.repaint(); }
+			}
 			public ColumnStyle ColumnStyle { get { return columnStyle; } set { columnStyle = value; table.repaint(); } }
 		}
 
@@ -156,14 +196,14 @@ namespace MindFusion.Diagramming.Compact
 		public Cell this[int column, int row] { get { return (Cell)((ArrayList)cells[row])[column]; } }
 
 		// Table parameters
-		public int TopRow				{ get { return topRow; } set { topRow = value; repaint(); } }
+		public int TopRow				{ get { return topRow; } set { topRow = value; relink(); } }
 		/// <summary>
 		/// Each parameter repaints the table when set.
 		/// </summary>
 		public bool Scrollable			{ get { return scrollable; } set { scrollable = value; repaint(); } }
 		public string Caption			{ get { return caption; } set { caption = value; repaint(); } }
 		public Color CaptionColor		{ get { return captionColor; } set { captionColor = value; repaint(); } }
-		public int CaptionHeight		{ get { return captionHeight; } set { captionHeight = value; repaint(); } }
+		public int CaptionHeight		{ get { return captionHeight; } set { captionHeight = value; relink(); } }
 		public int ColumnWidth
 		{
 			get { return columnWidth; }
@@ -269,6 +309,15 @@ namespace MindFusion.Diagramming.Compact
 		}
 
 		/// <summary>
+		/// Lays every arrow on the table's rows out again after the rows moved inside it.
+		/// </summary>
+		private void relink()
+		{
+			shiftLinks(0, 0);
+			repaint();
+		}
+
+		/// <summary>
 		/// Tells whether the document point lies within the table.
 		/// </summary>
 		public bool ContainsPoint(Point point)
@@ -302,7 +351,8 @@ namespace MindFusion.Diagramming.Compact
 
 		/// <summary>
 		/// A row link ends at the middle of the row's left or right side, whichever faces target;
-		/// a row scrolled out of view or below the table links at the caption.
+		/// a row scrolled out of view, below the table or hidden under a collapsed header links at
+		/// the caption.
 		/// </summary>
 		internal override Point endPoint(int row, Point target)
 		{
@@ -310,7 +360,7 @@ namespace MindFusion.Diagramming.Compact
 			if (row < 0 || row >= rows.Count)
 				return base.endPoint(row, target);
 			int y = rowTop(row) + ((Row)rows[row]).Height / 2;
-			if (row < topRow || y > r.Bottom)
+			if (row < topRow || y > r.Bottom || !rowShown(row))
 				y = r.Y + captionHeight / 2;
 			return new Point(target.X < r.X + r.Width / 2 ? r.Left : r.Right, y);
 		}

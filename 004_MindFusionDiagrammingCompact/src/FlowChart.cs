@@ -792,7 +792,7 @@ namespace MindFusion.Diagramming.Compact
 		protected override void OnPaint(PaintEventArgs pe)
 		{	
 		
-			// With no picture set, this method draws only the notice.
+			// The background picture (if set), then the diagram, then the notice.
 			if (bkImage != null)
 			{
 				// The source rectangle is the whole picture and the destination is the whole

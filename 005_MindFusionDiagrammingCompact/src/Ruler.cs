@@ -58,7 +58,7 @@ namespace MindFusion.Diagramming.Compact
 		}
 
 		/// <summary>
-		/// Paints the marks of one scale: the major ones labeled, every 1, 2 or 5 times a power of ten units.
+		/// Paints the marks of one scale: the major ones labeled, every 1 or 5 times a power of ten units.
 		/// </summary>
 		private void paintScale(Graphics g, ScaleOrientation o)
 		{

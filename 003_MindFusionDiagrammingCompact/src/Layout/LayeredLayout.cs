@@ -58,7 +58,8 @@ namespace MindFusion.Diagramming.Compact.Layout
 
 		/// <summary>
 		/// Puts every node that does not IgnoreLayout in layers by the longest path along the
-		/// arrows, orders each layer by barycentre sweeps, then routes the arrows anew.
+		/// arrows that do not IgnoreLayout, orders each layer by barycentre sweeps, then routes
+		/// those arrows anew.
 		/// </summary>
 		public void Arrange(FlowChart chart)
 		{
@@ -81,7 +82,7 @@ namespace MindFusion.Diagramming.Compact.Layout
 				foreach (Arrow a in nodes[i].OutgoingArrows)
 				{
 					int j = nodes.IndexOf(a.Destination);
-					if (j >= 0)
+					if (j >= 0 && !a.IgnoreLayout)
 						visit(j);
 				}
 				byPost[done] = i;
@@ -93,7 +94,7 @@ namespace MindFusion.Diagramming.Compact.Layout
 			foreach (Arrow a in chart.Arrows)
 			{
 				int o = nodes.IndexOf(a.Origin), d = nodes.IndexOf(a.Destination);
-				if (o >= 0 && d >= 0 && o != d)
+				if (o >= 0 && d >= 0 && o != d && !a.IgnoreLayout)
 					edges.Add(post[o] > post[d] ? (o, d, a.Weight) : (d, o, a.Weight));
 			}
 			// longest path from the sources, then each node pulled up to its nearest successor
@@ -174,7 +175,8 @@ namespace MindFusion.Diagramming.Compact.Layout
 				along += thick[l] + layerDistance;
 			}
 			foreach (Arrow a in chart.Arrows)
-				a.route();
+				if (!a.IgnoreLayout)
+					a.route();
 			foreach (Item item in chart.Items)
 			{
 				Arrow a = item as Arrow;

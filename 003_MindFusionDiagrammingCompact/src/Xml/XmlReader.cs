@@ -115,6 +115,9 @@ namespace MindFusion.Diagramming.Compact.Xml
 				else
 					node.AttachTo((Node)master, a[0], a[1], a[2], a[3]);
 			}
+			// items made from now on go above the loaded ones
+			foreach (Item item in chart.Items)
+				chart.nextZIndex = Math.Max(chart.nextZIndex, item.ZIndex + 1);
 			chart.Selection.Clear();
 			chart.Invalidate();
 		}
@@ -133,7 +136,8 @@ namespace MindFusion.Diagramming.Compact.Xml
 			{
 				object target = o;
 				PropertyInfo p = XmlWriter.prop(ref target, a.Name);
-				if (p != null && p.CanWrite)
+				// a shape id that this program has not registered leaves the current shape
+				if (p != null && p.CanWrite && (p.PropertyType != typeof(ShapeTemplate) || ShapeTemplate.FromId(a.Value) != null))
 					p.SetValue(target, fromText(p.PropertyType, a.Value), null);
 			}
 		}
