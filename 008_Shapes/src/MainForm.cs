@@ -82,11 +82,12 @@ namespace Shapes
 				prev = box;
 			}
 
-			// The scroll area ends 20 below the last, lowest box.
+			// The scroll area ends 20 below the last, lowest box, and 20 right of the boxes at x 80,
+			// whose right sides lie at 200.
 			fc.DocExtents = new Rectangle(
 				0, 
 				0, 
-				140, 
+				220, 
 				box.BoundingRect.Bottom + 20);			
 		}
 	}

@@ -347,6 +347,7 @@ namespace Workflow
 			// The edits are copied back however the dialog was closed.
 			currBox.Text = pf.tbText.Text;
 			currBox.Tag = pf.tbDescription.Text;
+			pf.Dispose();
 		}
 	}
 }
