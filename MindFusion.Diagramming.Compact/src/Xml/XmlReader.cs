@@ -36,9 +36,9 @@ namespace MindFusion.Diagramming.Compact.Xml
 		/// <summary>
 		/// This overload takes the path of the XML file to read.
 		/// </summary>
-		public void Read(string xmlReprStr)
+		public void Read(string path)
 		{
-			using (FileStream stream = File.OpenRead(xmlReprStr))
+			using (FileStream stream = File.OpenRead(path))
 				Read(stream);
 		}
 
