@@ -149,7 +149,7 @@ namespace MindFusion.Diagramming.Compact
 						Selection.AddItem(item);
 			}
 			else if (d == Drag.Create)
-				created = !fits(r) ? null : behavior == BehaviorType.LinkTables ? (Item)CreateTable(r.X, r.Y, r.Width, r.Height) :
+				created = !fits(r) ? null : behavior == BehaviorType.LinkTables ? CreateTable(r.X, r.Y, r.Width, r.Height) :
 					CreateBox(r.X, r.Y, r.Width, r.Height);
 			else if (d == Drag.Link)
 			{

@@ -79,7 +79,7 @@ namespace Network
                     new Point(100, 100), 0,
                     new Point(0, 100), 0
                 },
-                (object[])null, new Rectangle(0, 75, 100, 25), new Rectangle(0, 0, 100, 75));
+                null, new Rectangle(0, 75, 100, 25), new Rectangle(0, 0, 100, 75));
             fc.Behavior = BehaviorType.Manual;
             fc.DynamicArrows = true;
             fc.SelectAfterCreate = false;
