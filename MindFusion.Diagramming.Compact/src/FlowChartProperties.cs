@@ -153,7 +153,7 @@ namespace MindFusion.Diagramming.Compact
 		public BehaviorType Behavior
 		{
 			get { return behavior; }
-			set { if (behavior != value) behavior = value; }
+			set { behavior = value; }
 		}
 
 		[Category("Grid")]		
@@ -163,7 +163,7 @@ namespace MindFusion.Diagramming.Compact
 		public bool SnapToGrid
 		{
 			get { return snapToGrid; }
-			set { if (snapToGrid != value) snapToGrid = value; }
+			set { snapToGrid = value; }
 		}
 
 		[Category("Grid")]		
@@ -173,7 +173,7 @@ namespace MindFusion.Diagramming.Compact
 		public bool ShowGrid
 		{
 			get { return showGrid; }
-			set { if (showGrid != value) showGrid = value; Invalidate(); }
+			set { showGrid = value; Invalidate(); }
 		}
 
 		[Category("Grid")]		
@@ -619,7 +619,7 @@ namespace MindFusion.Diagramming.Compact
 		public bool SelectAfterCreate
 		{
 			get {return selectAfterCreate; }
-			set { if (selectAfterCreate != value) selectAfterCreate = value; }
+			set { selectAfterCreate = value; }
 		}		
 
 		[Category("Appearance")]		
