@@ -62,6 +62,13 @@ public class ModelTests
 		Assert.Equal(1, other.DestIndex);
 		t1.DeleteRow(1);
 		Assert.DoesNotContain(other, fc.Arrows.Cast());
+
+		int i = 0;
+		foreach (Table.Row r in t1.Rows) Assert.Same(t1.Rows[i++], r);
+		Assert.Equal(t1.Rows.Count, i);
+		i = 0;
+		foreach (Table.Column c in t1.Columns) Assert.Same(t1.Columns[i++], c);
+		Assert.Equal(t1.Columns.Count, i);
 	}
 
 	[Fact]

@@ -25,6 +25,8 @@ namespace MindFusion.Diagramming.Compact
 				get { return table.rows.Count; }
 				set { table.RedimTable(value, table.columns.Count); }
 			}
+
+			public RowEnumerator GetEnumerator() { return new RowEnumerator(table.rows); }
 		}
 
 		public class Row
@@ -93,6 +95,8 @@ namespace MindFusion.Diagramming.Compact
 				get { return table.columns.Count; }
 				set { table.RedimTable(table.rows.Count, value); }
 			}
+
+			public ColumnEnumerator GetEnumerator() { return new ColumnEnumerator(table.columns); }
 		}
 
 		public class Column
@@ -359,6 +363,30 @@ namespace MindFusion.Diagramming.Compact
 			if (row < topRow || y > r.Bottom || !rowShown(row))
 				y = r.Y + captionHeight / 2;
 			return new Point(target.X < r.X + r.Width / 2 ? r.Left : r.Right, y);
+		}
+
+		public class RowEnumerator
+		{
+			private IList list;
+			private int index = -1;
+
+			internal RowEnumerator(IList list) { this.list = list; }
+
+			public object Current { get { return list[index]; } }
+			public bool MoveNext() { return ++index < list.Count; }
+			public void Reset() { index = -1; }
+		}
+
+		public class ColumnEnumerator
+		{
+			private IList list;
+			private int index = -1;
+
+			internal ColumnEnumerator(IList list) { this.list = list; }
+
+			public object Current { get { return list[index]; } }
+			public bool MoveNext() { return ++index < list.Count; }
+			public void Reset() { index = -1; }
 		}
 	}
 }
